@@ -1,0 +1,9 @@
+using Nsb.Classes;
+
+namespace WhirliGig.Classes
+{
+    public sealed class Dimension
+    {
+        public int height, width;
+    }
+}

@@ -1,0 +1,9 @@
+using Nsb.Classes;
+
+namespace WhirliGig.Classes
+{
+    public sealed class Pos
+    {
+        public int Left, Top;
+    }
+}
