@@ -1,0 +1,9 @@
+using jQueryApi;
+
+namespace Nsb.Classes
+{
+    public class Actor
+    {
+        public jQueryObject Element;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Nsb.Resources
+{
+    public class Name
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Yoshi.Classes
+{
+    public class PkgBase
+    {
+    }
+}
