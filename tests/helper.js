@@ -10,9 +10,8 @@ before(async () => {
 });
 after(() => Promise.all([browser.close(), server.close()]));
 
-// The blob of page t/rk, or undefined.
-exports.blob = rk => { try { return JSON.parse(fs.readFileSync(path.join(data, "t", rk), "utf8")); } catch { } };
 exports.file = name => fs.readFileSync(path.join(data, "t", name), "utf8");
+exports.blob = rk => JSON.parse(exports.file(rk));
 exports.gig = (id, more) => ({ id, html: `<p>${id}</p>`, selecTo: "#PageGigs", pos: { Left: 10, Top: 20 },
   off: { Left: 0, Top: 0 }, dim: { width: 100, height: 30 }, ...more });
 // Stores slides as page t/rk, opens the page (query: more options; prep(page) runs first), waits until it is done.

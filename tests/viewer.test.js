@@ -63,6 +63,7 @@ const act = p => p.route("**/act.js*", r => r.fulfill({ body: "window.atLoad = $
 test("V6 on an active page the slide's libraries load before its gigs, its build runs after, the page action once", async () => {
   const slides = [{ load: "/act.js", build: "built", gigs: { a: gig("a") } }, { gigs: {} }];
   let page = await open("v6", slides, "&admin", act);
+  await page.waitForFunction(() => window.acted);
   await page.click("text=Next");
   await page.waitForTimeout(50);
   assert.deepEqual(await page.evaluate(() => [atLoad, atBuild, acted, sessionStorage.getItem("PageAction")]), [0, 1, 1, null]);

@@ -7,15 +7,10 @@ using Nsb;
 
 namespace Awaiter
 {
-    /// <summary>
-    /// A chain of steps run in order. A step goes on when Done() is called on the chain,
-    /// which is handed to each step and shares its data (aw["Data"], aw["result"]) along the chain.
-    /// </summary>
+    /// <summary>A chain of steps run in order. A step goes on when Done() is called on the chain, which is handed to each step and shares its data (aw["Data"], aw["result"]) along the chain.</summary>
     public class Await
     {
-        /// <summary>
-        /// A parent that waits for nothing.
-        /// </summary>
+        /// <summary>A parent that waits for nothing.</summary>
         public static readonly Await AsyncAw = new Await();
         private readonly List<Action> _steps = new List<Action>();
         private int _at;
@@ -68,9 +63,7 @@ namespace Awaiter
         {
             return AddDl(aw => jQuery.GetScript(url, Done));
         }
-        /// <summary>
-        /// When a step fails, fn runs instead of the rest of the chain.
-        /// </summary>
+        /// <summary>When a step fails, fn runs instead of the rest of the chain.</summary>
         public Await HandleDl(string name, Action<Await> fn)
         {
             _handlerName = name;
@@ -111,9 +104,7 @@ namespace Awaiter
             Inform.Debug(_handlerName);
             _handler(this);
         }
-        /// <summary>
-        /// Ends the chain of aw at once, skipping what is left, and tells its parent.
-        /// </summary>
+        /// <summary>Ends the chain of aw at once, skipping what is left, and tells its parent.</summary>
         public static void FinishAw(Await aw)
         {
             aw._at = aw._steps.Count;

@@ -2,9 +2,7 @@ using System;
 
 namespace Nsb
 {
-    /// <summary>
-    /// The browser's session and local storage.
-    /// </summary>
+    /// <summary>The browser's session and local storage.</summary>
     public class Storage
     {
         public static object GetSession(string key)

@@ -15,9 +15,7 @@ namespace ThemeChain
         public static string CurrentBuildAction;
         public static readonly Dictionary DefaultPageCss = new Dictionary("background-color", "#FFF");
 
-        /// <summary>
-        /// The CSS url of the page's background image in the blob service.
-        /// </summary>
+        /// <summary>The CSS url of the page's background image in the blob service.</summary>
         public static string BgImgUrl
         {
             get { return "url(" + Uri.Scripts("data/" + GigShow.Instance.PartitionKey + "/" + GigShow.Instance.BgImgName) + ")"; }
@@ -29,9 +27,7 @@ namespace ThemeChain
         }
     }
 
-    /// <summary>
-    /// The page being shown; Admin: the page is active, and its slide actions run.
-    /// </summary>
+    /// <summary>The page being shown; Admin: the page is active, and its slide actions run.</summary>
     public sealed class YoshiPage
     {
         public bool Admin;

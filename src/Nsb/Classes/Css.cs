@@ -13,9 +13,7 @@ namespace Nsb.Classes
     {
         private static readonly RegularExpression NumbersRx = new RegularExpression("[\\d.]+", "g");
 
-        /// <summary>
-        /// The colour c as the browser renders it.
-        /// </summary>
+        /// <summary>The colour c as the browser renders it.</summary>
         public static RgbColor GetColor(string c)
         {
             jQueryObject el = jQuery.FromHtml("<i/>").CSS("color", c).AppendTo("body");
@@ -29,9 +27,7 @@ namespace Nsb.Classes
                 alpha = n.Length > 3 ? Number.ParseFloat(n[3]) : 1
             };
         }
-        /// <summary>
-        /// Whether the colour c is partly transparent.
-        /// </summary>
+        /// <summary>Whether the colour c is partly transparent.</summary>
         public static bool IsPartialColor(string c)
         {
             return GetColor(c).alpha < 1;

@@ -10,9 +10,7 @@ namespace Nsb.Classes
             e.PreventDefault();
             e.StopPropagation();
         }
-        /// <summary>
-        /// The chain goes on only when aw["result"] is the expected value.
-        /// </summary>
+        /// <summary>The chain goes on only when aw["result"] is the expected value.</summary>
         public static void RequireResultAw(Await aw, bool expected)
         {
             if ((bool)aw["result"] == expected) aw.Done();

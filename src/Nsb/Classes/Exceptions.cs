@@ -8,9 +8,7 @@ namespace Nsb.Classes
         {
             return msg + " in " + fn;
         }
-        /// <summary>
-        /// Names the function by the arguments it was called with.
-        /// </summary>
+        /// <summary>Names the function by the arguments it was called with.</summary>
         public static string Fn(object args)
         {
             return "a function called with " + Type.GetField(args, "length") + " arguments";

@@ -5,14 +5,10 @@ using Yoshi.Classes;
 
 namespace Nsb.Classes
 {
-    /// <summary>
-    /// Reads and stores the blobs of the blob service, by partition key and row key.
-    /// </summary>
+    /// <summary>Reads and stores the blobs of the blob service, by partition key and row key.</summary>
     public class FileBlobBase
     {
-        /// <summary>
-        /// aw["Data"] gets the service's answer, aw["result"] the blob's text; a refusal fails the step.
-        /// </summary>
+        /// <summary>aw["Data"] gets the service's answer, aw["result"] the blob's text; a refusal fails the step.</summary>
         public static void RetrieveBlobStringAw(Await aw, string partitionKey, string rowKey)
         {
             jQuery.GetJSON(Uri.Scripts("blob/" + partitionKey + "/" + rowKey), d =>

@@ -3,9 +3,7 @@ using jQueryApi;
 
 namespace Nsb.Classes
 {
-    /// <summary>
-    /// The jQuery UI plugins of a jQueryObject.
-    /// </summary>
+    /// <summary>The jQuery UI plugins of a jQueryObject.</summary>
     [Imported]
     public interface Jewl
     {

@@ -5,9 +5,7 @@ namespace Nsb.Classes
 {
     public class StaticBuild
     {
-        /// <summary>
-        /// Loads the scripts that libs names (comma separated), then goes on.
-        /// </summary>
+        /// <summary>Loads the scripts that libs names (comma separated), then goes on.</summary>
         public static void LoadLibsAw(Await awp, string libs)
         {
             Await aw = new Await();

@@ -2,9 +2,7 @@ namespace Nsb.Classes
 {
     public class Uri
     {
-        /// <summary>
-        /// The URL of a resource of the site.
-        /// </summary>
+        /// <summary>The URL of a resource of the site.</summary>
         public static string Scripts(string path)
         {
             return "/" + path;

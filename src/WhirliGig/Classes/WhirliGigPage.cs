@@ -4,9 +4,7 @@ using ThemeChain;
 
 namespace WhirliGig.Classes
 {
-    /// <summary>
-    /// The page's start: shows the page's slides, in the editor in edit mode.
-    /// </summary>
+    /// <summary>The page's start: shows the page's slides, in the editor in edit mode.</summary>
     [IgnoreNamespace]
     public class WhirliGigPage
     {

@@ -3,9 +3,7 @@ using Nsb.Classes;
 
 namespace WhirliGig.Classes
 {
-    /// <summary>
-    /// A gig in edit mode: its element can be dragged.
-    /// </summary>
+    /// <summary>A gig in edit mode: its element can be dragged.</summary>
     [IgnoreNamespace]
     public class GigEdit : Gig
     {

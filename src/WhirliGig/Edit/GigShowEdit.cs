@@ -7,9 +7,7 @@ using ThemeChain;
 
 namespace WhirliGig.Classes
 {
-    /// <summary>
-    /// The show in edit mode: draws the page menu, saves the page and makes the gigs draggable.
-    /// </summary>
+    /// <summary>The show in edit mode: draws the page menu, saves the page and makes the gigs draggable.</summary>
     [IgnoreNamespace]
     public class GigShowEdit : GigShow, IGigShowEdit
     {
@@ -56,9 +54,7 @@ namespace WhirliGig.Classes
             jQuery.FromHtml("<button/>").Attribute("title", title).Text(title).On("click", fn).AppendTo(SlideControls);
         }
 
-        /// <summary>
-        /// On the drop, the gig's data takes its new place and the page is saved.
-        /// </summary>
+        /// <summary>On the drop, the gig's data takes its new place and the page is saved.</summary>
         public void MakeDraggable(Gig gg)
         {
             gg.Draggable(new Dictionary(), e =>

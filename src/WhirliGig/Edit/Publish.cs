@@ -6,9 +6,7 @@ using ThemeChain;
 
 namespace WhirliGig.Classes
 {
-    /// <summary>
-    /// Stores the page as rendered for publishing as its published copy (row key + ".html") in the blob service.
-    /// </summary>
+    /// <summary>Stores the page as rendered for publishing as its published copy (row key + ".html") in the blob service.</summary>
     [IgnoreNamespace]
     public class Publish
     {

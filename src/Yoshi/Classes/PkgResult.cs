@@ -1,8 +1,6 @@
 namespace Yoshi.Classes
 {
-    /// <summary>
-    /// The answer of a service: whether it did it, whether the account is inactive, and why not.
-    /// </summary>
+    /// <summary>The answer of a service: whether it did it, whether the account is inactive, and why not.</summary>
     public sealed class PkgResult
     {
         public bool result;

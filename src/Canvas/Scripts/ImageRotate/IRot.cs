@@ -3,9 +3,7 @@ using jQueryApi;
 
 namespace Canvas.Scripts.ImageRotate
 {
-    /// <summary>
-    /// The image-rotate jQuery plugin.
-    /// </summary>
+    /// <summary>The image-rotate jQuery plugin.</summary>
     [Imported]
     public interface IRot
     {
