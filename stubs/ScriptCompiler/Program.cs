@@ -69,7 +69,7 @@ string Class(ClassDeclarationSyntax c, INamedTypeSymbol t)
     var ctor = c.Members.OfType<ConstructorDeclarationSyntax>().FirstOrDefault();
     if (ctor != null || inits != "")
         r += $"constructor({Params(ctor?.ParameterList.Parameters ?? default)}) {{\n"
-            + (b == null ? "" : $"super({string.Join(", ", ctor?.Initializer?.ArgumentList.Arguments.Select(a => E(a.Expression)) ?? [])});\n")
+            + (b == null ? "" : "super();\n")
             + inits + (ctor == null ? "" : S(ctor.Body)) + "}\n";
     foreach (var d in c.Members)
     {
