@@ -34,12 +34,13 @@ test("V3 gig content: html, a gig class, and the error text of an invalid or unk
 });
 
 test("V4 navigate slides: next and previous wrap round, the select changes the slide and follows it", async () => {
-  const page = await open("v4", [0, 1, 2].map(n => ({ gigs: { ["s" + n]: gig("s" + n) } })), "&edit");
+  const page = await open("v4", [0, 1, 2].map(n => ({ hasBackground: n == 2, gigs: { ["s" + n]: gig("s" + n) } })), "&edit");
   const at = () => page.evaluate(() => [GigShow.Instance.Slide, $("#PageGigs .Gig").attr("id"), $("#SlideControls select").val()]);
   await page.click("[title='Previous slide']");
   assert.deepEqual(await at(), [2, "s2", "2"]);
   await page.click("[title='Next slide']");
   assert.deepEqual(await at(), [0, "s0", "0"]);
+  assert.equal(await page.evaluate(() => $("#PageCss").css("background-image")), "none");
   await page.selectOption("#SlideControls select", { index: 1 });
   assert.deepEqual(await at(), [1, "s1", "1"]);
   await page.evaluate(() => GigShow.Instance.NextSlide());

@@ -13,7 +13,7 @@ namespace ThemeChain
         public static string UserId;
         public static string CurrentLoadLibs;
         public static string CurrentBuildAction;
-        public static readonly Dictionary DefaultPageCss = new Dictionary("background-color", "#FFF");
+        public static readonly Dictionary DefaultPageCss = new Dictionary("background-color", "#FFF", "background-image", "none");
 
         /// <summary>The CSS url of the page's background image in the blob service.</summary>
         public static string BgImgUrl

@@ -417,6 +417,8 @@ using Uri = Nsb.Classes.Uri;
 
     public void ChangeSlideEv(jQueryEvent e)
     {
+      Window.ClearInterval(_playTmr);
+      _playTmr = 0;
       RestoreSlideAw(Await.AsyncAw,Number.ParseInt(
         jQuery.FromElement(e.Target).GetValue()));
       StopSlidesEv(e);
@@ -435,6 +437,8 @@ using Uri = Nsb.Classes.Uri;
 
     public void NextSlideEv(jQueryEvent e)
     {
+      Window.ClearInterval(_playTmr);
+      _playTmr = 0;
       RestoreSlideAw(Await.AsyncAw,
         Slide+1>=Slides.Count?0:Slide+1);
       jQuery.Select("select",SlideControls).Value(Slide.ToString());
@@ -444,6 +448,8 @@ using Uri = Nsb.Classes.Uri;
 
     public void PrevSlideEv(jQueryEvent e)
     {
+      Window.ClearInterval(_playTmr);
+      _playTmr = 0;
       RestoreSlideAw(Await.AsyncAw,
         Slide-1<0?Slides.Count-1:Slide-1);
       jQuery.Select("select",SlideControls).Value(Slide.ToString());
@@ -458,6 +464,7 @@ using Uri = Nsb.Classes.Uri;
         var s = new SlideData();
         s.slide = Slide = Slides.Count;
         s.gigs = new Dictionary<string,GigData>();
+        Normalize(s);
         Slides.Add(s);
         new Await().AddAw(RestoreSlideAw,Slide).
         AddDl(aw=>{
