@@ -1,4 +1,4 @@
-// Stand-in for Script#'s jQuery import library: declarations only, the members src/ calls.
+// Stand-in for Script#'s jQuery and jQuery UI import libraries: declarations only, the members src/ calls.
 using System;
 using System.Html;
 
@@ -54,5 +54,13 @@ namespace jQueryApi
         jQueryPosition GetOffset();
         jQueryPosition GetPosition();
         T Plugin<T>();
+    }
+}
+namespace jQueryApi.UI
+{
+    public interface jQueryUIObject
+    {
+        jQueryObject Position(Dictionary how);
+        jQueryObject Draggable(Dictionary options);
     }
 }

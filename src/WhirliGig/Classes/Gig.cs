@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using jQueryApi;
+using jQueryApi.UI;
 using Canvas.Scripts.ImageRotate;
 using Nsb.Classes;
 
@@ -119,7 +120,7 @@ namespace WhirliGig.Classes
         }
         public Gig Pos(Dictionary how)
         {
-            Element.Plugin<Jewl>().Position(how);
+            Element.Plugin<jQueryUIObject>().Position(how);
             return this;
         }
         [AlternateSignature]

@@ -1,4 +1,5 @@
 using jQueryApi;
+using jQueryApi.UI;
 using Nsb.Classes;
 
 namespace WhirliGig.Classes
@@ -10,7 +11,7 @@ namespace WhirliGig.Classes
         public override void Draggable(Dictionary opt, jQueryEventHandler doneFn)
         {
             opt["stop"] = doneFn;
-            Element.Plugin<Jewl>().Draggable(opt);
+            Element.Plugin<jQueryUIObject>().Draggable(opt);
         }
     }
 }
