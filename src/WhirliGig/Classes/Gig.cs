@@ -178,8 +178,7 @@ namespace WhirliGig.Classes
                         throw new Exception("Invalid gig class name: " + className);
                     return (jQueryObject)Script.Eval("new " + className + "().Content()");
                 } catch (Exception e) {
-                    string ag = e.ToString();
-                    return jQuery.FromHtml("<div/>").Text(ag);
+                    return jQuery.FromHtml("<div/>").Text(e.ToString());
                 }
             }
             /* just return the content as html to be placed by Gig base-class */
