@@ -156,7 +156,7 @@ using Uri = Nsb.Classes.Uri;
         if(!String.IsNullOrEmpty(em))
         {
           ThemeYoshi.Email = em;
-          ThemeChain.ThemeYoshi.UserId = 
+          ThemeYoshi.UserId = 
             (string)Type.GetField(aw["Data"],"userid");
         }
 
@@ -207,9 +207,9 @@ using Uri = Nsb.Classes.Uri;
       if(CurrentSlide.gigs != null)
       {
         // handle old values of 0 below
-        var xi = CurrentSlide.interval;
+        var interval = CurrentSlide.interval;
         CurrentSlide.interval = 
-          Type.GetScriptType(xi) == "undefined" || xi < 1000 ? DefaultInterval : xi;
+          Type.GetScriptType(interval) == "undefined" || interval < 1000 ? DefaultInterval : interval;
 
         if(!String.IsNullOrEmpty(PageCssTo))
         {
@@ -469,8 +469,7 @@ using Uri = Nsb.Classes.Uri;
         new Await().AddAw(RestoreSlideAw,Slide).
         AddDl(aw=>{
           RedrawPageGear();
-          var xe = (IGigShowEdit)this;
-          xe.SaveAllAw(aw);
+          ((IGigShowEdit)this).SaveAllAw(aw);
         }).Commit();
       }).Commit();
     }
@@ -479,7 +478,7 @@ using Uri = Nsb.Classes.Uri;
     {
       StopSlidesEv(e);
       new Await().
-      AddAw(new Ask().OkCancelAw,"Delete this slide for sure?").
+      AddAw(new Ask().OkCancelAw,ThemeWhirliGig.DeleteMsg).
       AddAw(DomElement.RequireResultAw,true).
       AddDx(t=>{
         Slides.RemoveAt(Slide);
@@ -489,8 +488,7 @@ using Uri = Nsb.Classes.Uri;
         new Await().AddAw(RestoreSlideAw,(int)Math.Max(Slide-1,0)).
         AddDl(aw=>{
           RedrawPageGear();
-          var xe = (IGigShowEdit)this;
-          xe.SaveAllAw(aw);
+          ((IGigShowEdit)this).SaveAllAw(aw);
         }).Commit();
       }).Commit();
     }
@@ -530,35 +528,34 @@ using Uri = Nsb.Classes.Uri;
 
     public static Dictionary GetTilts()
     {
-      var re = new Dictionary();
+      var tilts = new Dictionary();
 
-      foreach(var xi in Instance.CurrentSlide.gigs)
+      foreach(var kv in Instance.CurrentSlide.gigs)
       {
-        var xgd = xi.Value;
-        if(Type.HasField(xgd,"tilt") && xgd.tilt != 0)
-          re[xgd.id] = xgd.tilt;
+        var gd = kv.Value;
+        if(Type.HasField(gd,"tilt") && gd.tilt != 0)
+          tilts[gd.id] = gd.tilt;
       }
-      return re;
+      return tilts;
     }
     public void SetMinPageHeight()
     {
       var maxH = 0;
-      foreach(var xa in Slides)
+      foreach(var sd in Slides)
       {
-        if(xa.gigs != null && xa.gigs.Count > 0)
+        if(sd.gigs != null && sd.gigs.Count > 0)
         {
-          foreach(var xb in xa.gigs)
+          foreach(var kv in sd.gigs)
           {
-            if(!xb.Value.floated)
+            if(!kv.Value.floated)
               maxH = (int)Math.Max(
-                xb.Value.off.Top+xb.Value.dim.height,maxH);
+                kv.Value.off.Top+kv.Value.dim.height,maxH);
           }
         }
       }
-      var xc = PageSelectToEl;
-      var re = maxH - xc.GetOffset().Top - 10;
-      if(re<0)re=0;
-      xc.Height(re);
+      var height = maxH - PageSelectToEl.GetOffset().Top - 10;
+      if(height<0)height=0;
+      PageSelectToEl.Height(height);
     }
     public void CuratingOff()
     {
